@@ -435,6 +435,7 @@ namespace AdvancedProgressBarControl
                                      new Point(Width / 2, 0)
                                  };
                     ProgressBarPath.AddLines(Points);
+                    ProgressBarPath.CloseFigure();
                     break;
 
                 case ProgressBarShape.CutOut:
@@ -479,6 +480,7 @@ namespace AdvancedProgressBarControl
                                          new Point(Width - (22 * (Width - 2 * _BorderSize) / 58 + _BorderSize), Height - _BorderSize)
                                      };
                     ProgressBarPath.AddLines(Points);
+                    ProgressBarPath.CloseFigure();
                     break;
 
                 case ProgressBarShape.Snake:

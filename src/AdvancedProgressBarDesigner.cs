@@ -1,0 +1,8 @@
+using System.Windows.Forms.Design;
+
+namespace AdvancedProgressBarControl
+{
+    public class AdvancedProgressBarDesigner : ControlDesigner
+    {
+    }
+}
