@@ -232,12 +232,14 @@ namespace AdvancedProgressBarControl
         public void PositionOutsideTheRangeIsIgnoredAndItsEndsFillAllOrNothing()
         {
             AdvancedProgressBar Bar = NewBar(100);
-            AssertPixel(Fill, Draw(Bar), 2, 50);
-            AssertPixel(Fill, Draw(Bar), 197, 50);
+            Bitmap Full = Draw(Bar);
+            AssertPixel(Fill, Full, 2, 50);
+            AssertPixel(Fill, Full, 197, 50);
 
             Bar.Position = 0;
-            AssertPixel(Empty, Draw(Bar), 2, 50);
-            AssertPixel(Empty, Draw(Bar), 197, 50);
+            Bitmap Nothing = Draw(Bar);
+            AssertPixel(Empty, Nothing, 2, 50);
+            AssertPixel(Empty, Nothing, 197, 50);
 
             Bar.Position = 40;
             Bar.Position = -1;
