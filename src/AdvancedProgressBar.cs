@@ -673,11 +673,14 @@ namespace AdvancedProgressBarControl
             if ((CheckBounds.Width == 0) || (TotalRegion.GetBounds(G).Height == 0))
                 return;
 
+            Image DrawnImage = _FillImage;
             if (_ResizeImage)
-                _FillImage = new Bitmap(_FillImage, Width, Height);
-            TextureBrush Brush = new TextureBrush(_FillImage);
+                DrawnImage = new Bitmap(_FillImage, Width, Height);
+            TextureBrush Brush = new TextureBrush(DrawnImage);
             G.FillRegion(Brush, TotalRegion);
             Brush.Dispose();
+            if (DrawnImage != _FillImage)
+                DrawnImage.Dispose();
         }
 
         private void HatchFilling(Graphics G)

@@ -138,6 +138,7 @@ namespace AdvancedProgressBarControl
 
             AssertPixel(Color.Red, Picture, 50, 50);
             AssertPixel(Color.Lime, Picture, 150, 50);
+            Assert.Same(Image, Bar.FillImage);
         }
 
         // Every fill style follows FillingMethod, on both sides across the fill (Gradient3D fills two halves);
