@@ -56,7 +56,7 @@ namespace AdvancedProgressBarControl
             this._FillHatchStyle = HatchStyle.Wave;
             this.ForeColor = Color.Green;
             this.Font = new Font("Tahoma", 8);
-            this._Position = 0;
+            this.Position = 0;
             ProgressBarPath.AddRectangle(new Rectangle(0, 0, Width, Height));
         }
 
@@ -327,6 +327,8 @@ namespace AdvancedProgressBarControl
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
+            if (ProgressBarRegion != null)
+                ProgressBarRegion.Dispose();
             ProgressBarRegion = CreateRegion();
             DrawBackground(e.Graphics);
             DrawFilling(e.Graphics);
@@ -533,25 +535,30 @@ namespace AdvancedProgressBarControl
 
             Region ExcludeRegion = new Region();
             ExcludeRegion.Exclude(ProgressBarRegion);
-            G.FillRegion(new SolidBrush(Color.Transparent), ExcludeRegion);
+            SolidBrush ExcludeBrush = new SolidBrush(Color.Transparent);
+            G.FillRegion(ExcludeBrush, ExcludeRegion);
+            ExcludeBrush.Dispose();
+            ExcludeRegion.Dispose();
         }
 
         private void DrawBorder(Graphics G)
         {
             if (_BorderSize == 0)
                 return;
+            Pen BorderPen = new Pen(_BorderColor, _BorderSize);
             switch (_Shape)
             {
                 case ProgressBarShape.Rectangle:
-                    G.DrawRectangle(new Pen(_BorderColor, _BorderSize), 0, 0, Width - _BorderSize, Height - _BorderSize);
-                    return;
+                    G.DrawRectangle(BorderPen, 0, 0, Width - _BorderSize, Height - _BorderSize);
+                    break;
                 case ProgressBarShape.Ellipse:
-                    G.DrawEllipse(new Pen(_BorderColor, _BorderSize), _BorderSize / 2, _BorderSize / 2, ClientRectangle.Width - _BorderSize + 0.5f, ClientRectangle.Height - _BorderSize + 0.5f);
-                    return;
+                    G.DrawEllipse(BorderPen, _BorderSize / 2, _BorderSize / 2, ClientRectangle.Width - _BorderSize + 0.5f, ClientRectangle.Height - _BorderSize + 0.5f);
+                    break;
                 default:
-                    G.DrawPath(new Pen(_BorderColor, _BorderSize), ProgressBarPath);
+                    G.DrawPath(BorderPen, ProgressBarPath);
                     break;
             }
+            BorderPen.Dispose();
         }
 
         private void DrawPercent(Graphics G)
@@ -706,12 +713,11 @@ namespace AdvancedProgressBarControl
                 }
             }
 
-            HatchBrush Brush = new HatchBrush(_FillHatchStyle, Color1, Color2);
-
             RectangleF CheckBounds = TotalRegion.GetBounds(G);
             if ((CheckBounds.Width == 0) || (TotalRegion.GetBounds(G).Height == 0))
                 return;
 
+            HatchBrush Brush = new HatchBrush(_FillHatchStyle, Color1, Color2);
             G.FillRegion(Brush, TotalRegion);
             Brush.Dispose();
         }
