@@ -107,7 +107,7 @@ namespace AdvancedProgressBarControl
 
         private void InitializeComponent()
         {
-            this.BackColor = System.Drawing.Color.FromArgb(((System.Byte) (0)), ((System.Byte) (192)), ((System.Byte) (0)));
+            this.BackColor = System.Drawing.Color.FromArgb(0, 192, 0);
             this.Size = new System.Drawing.Size(176, 32);
             this.Resize += new System.EventHandler(this.AdvancedProgressBar_Resize);
         }
