@@ -677,7 +677,7 @@ namespace AdvancedProgressBarControl
             }
 
             RectangleF CheckBounds = TotalRegion.GetBounds(G);
-            if ((CheckBounds.Width == 0) || (TotalRegion.GetBounds(G).Height == 0))
+            if ((CheckBounds.Width == 0) || (CheckBounds.Height == 0))
                 return;
 
             Image DrawnImage = _FillImage;
@@ -714,7 +714,7 @@ namespace AdvancedProgressBarControl
             }
 
             RectangleF CheckBounds = TotalRegion.GetBounds(G);
-            if ((CheckBounds.Width == 0) || (TotalRegion.GetBounds(G).Height == 0))
+            if ((CheckBounds.Width == 0) || (CheckBounds.Height == 0))
                 return;
 
             HatchBrush Brush = new HatchBrush(_FillHatchStyle, Color1, Color2);
@@ -725,7 +725,7 @@ namespace AdvancedProgressBarControl
         private void FillShapeRegion(Graphics G, Region DestRegion, FillRegion RegionLocation, Color ColorA, Color ColorB, LinearGradientMode GradientType)
         {
             RectangleF CheckBounds = DestRegion.GetBounds(G);
-            if ((CheckBounds.Width == 0) || (DestRegion.GetBounds(G).Height == 0))
+            if ((CheckBounds.Width == 0) || (CheckBounds.Height == 0))
                 return;
 
             Rectangle FillRectangle = RectangleByRegion(RegionLocation, RegionDirection.Horizontal);
